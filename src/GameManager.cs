@@ -260,6 +260,8 @@ public class GameManager : MonoBehaviour
         }
             ml.Start();
             character.Start();
+            // The new piece is placed again; Update skips that when it holds no wall.
+            pieceInPlace = false;
 
             pieceOrientation = mp.rot;
             // Rotates the background by the difference from its current angle so it ends at rot *

@@ -78,7 +78,7 @@ public class MenuAndAudioTests
         {
             float before = menu.playButton.transform.rotation.eulerAngles.z;
             Step("");
-            turns.Add((menu.playButton.transform.rotation.eulerAngles.z - before + 540) % 360 - 180);
+            turns.Add(Turn(before, menu.playButton.transform.rotation.eulerAngles.z));
         }
         Assert.All(turns, t => Assert.Equal(1, System.Math.Abs(t), 3));
         Assert.Contains(1f, turns.Select(t => (float)System.Math.Round(t)));

@@ -21,8 +21,8 @@ public static class Play
     {
         Program.Register();
         SceneManager.LoadScene(scene);
-        Engine.Frame();
-        Engine.Frame();
+        Step("");
+        Step("");
     }
 
     public static void Step(string line) => Program.Step(line);
@@ -36,6 +36,9 @@ public static class Play
         } while (!mp.wallInPiece);
     }
 
+    /// <summary>The turn from one angle to another, in -180..180 degrees.</summary>
+    public static float Turn(float from, float to) => ((to - from) % 360 + 540) % 360 - 180;
+
     public static Vector3 Center(int r, int c) => ml.bottomLeftCorner + new Vector3((r + .5f) * ml.size, (c + .5f) * ml.size, 0);
 
     public static Vector3 Figure => gm.character.transform.position;
@@ -46,7 +49,7 @@ public static class Play
     public static void FixPiece()
     {
         if (!mp.wallInPiece) return;
-        while (mp.rot % 4 != 0)
+        for (int turn = 0; turn < 4 && mp.rot % 4 != 0; turn++)
         {
             Step("Left");
             Step("wait 10");
@@ -68,7 +71,7 @@ public static class Play
     public static List<int> Route(int r, int c)
     {
         var route = new List<int>();
-        while (r != 0 || c != 0)
+        for (int steps = 0; (r != 0 || c != 0) && steps < 100; steps++)
         {
             for (int d = 0; d < 4; d++)
             {
