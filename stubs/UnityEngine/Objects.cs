@@ -129,7 +129,7 @@ namespace UnityEngine
             GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(this, null);
     }
 
-    public enum Space { World, Self }
+    public enum Space { Self }
 
     public class Transform : Component
     {
@@ -203,12 +203,9 @@ namespace UnityEngine
             return new Vector3(p.x / localScale.x, p.y / localScale.y, p.z / localScale.z);
         }
 
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self)
-        {
-            Quaternion turn = Quaternion.Euler(xAngle, yAngle, zAngle);
-            if (relativeTo == Space.Self) localRotation = localRotation * turn;
-            else rotation = turn * rotation;
-        }
+        /// <summary>Turns about the object's own axes.</summary>
+        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self) =>
+            localRotation = localRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
 
         public void Rotate(Vector3 eulers) => Rotate(eulers.x, eulers.y, eulers.z);
     }
