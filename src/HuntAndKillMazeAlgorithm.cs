@@ -84,9 +84,14 @@ public class HuntAndKillMazeAlgorithm : MazeAlgorithm
         return false;
     }
 
+    private bool InMaze(int r, int c)
+    {
+        return r >= 0 && r < mazeRows && c >= 0 && c < mazeColumns;
+    }
+
     private bool IsCell(int r, int c, bool visited)
     {
-        return r >= 0 && r < mazeRows && c >= 0 && c < mazeColumns && mazeCells[r, c].visited == visited;
+        return InMaze(r, c) && mazeCells[r, c].visited == visited;
     }
 
     private bool HasNeighbour(int r, int c, bool visited)
@@ -179,7 +184,6 @@ public class HuntAndKillMazeAlgorithm : MazeAlgorithm
 
     private bool IsOpen(int r, int c, int direction)
     {
-        int row = r + rowStep[direction], column = c + columnStep[direction];
-        return row >= 0 && row < mazeRows && column >= 0 && column < mazeColumns && Wall(r, c, direction) == null;
+        return InMaze(r + rowStep[direction], c + columnStep[direction]) && Wall(r, c, direction) == null;
     }
 }

@@ -150,8 +150,7 @@ namespace UnityEngine
                 SetParent(value);
                 position = worldPosition;
                 rotation = worldRotation;
-                Vector3 parentScale = value == null ? Vector3.one : value.lossyScale;
-                localScale = new Vector3(worldScale.x / parentScale.x, worldScale.y / parentScale.y, worldScale.z / parentScale.z);
+                localScale = Unscale(worldScale, value == null ? Vector3.one : value.lossyScale);
             }
         }
 
@@ -181,26 +180,20 @@ namespace UnityEngine
             }
         }
 
-        Vector3 lossyScale
-        {
-            get
-            {
-                Vector3 s = parent == null ? Vector3.one : parent.lossyScale;
-                return new Vector3(s.x * localScale.x, s.y * localScale.y, s.z * localScale.z);
-            }
-        }
+        Vector3 lossyScale => parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
+
+        static Vector3 Unscale(Vector3 v, Vector3 scale) => new Vector3(v.x / scale.x, v.y / scale.y, v.z / scale.z);
 
         internal Vector3 TransformPoint(Vector3 p)
         {
-            Vector3 q = localPosition + localRotation * new Vector3(p.x * localScale.x, p.y * localScale.y, p.z * localScale.z);
+            Vector3 q = localPosition + localRotation * Vector3.Scale(p, localScale);
             return parent == null ? q : parent.TransformPoint(q);
         }
 
         Vector3 InverseTransformPoint(Vector3 p)
         {
             if (parent != null) p = parent.InverseTransformPoint(p);
-            p = Quaternion.Inverse(localRotation) * (p - localPosition);
-            return new Vector3(p.x / localScale.x, p.y / localScale.y, p.z / localScale.z);
+            return Unscale(Quaternion.Inverse(localRotation) * (p - localPosition), localScale);
         }
 
         /// <summary>Turns about the object's own axes.</summary>
