@@ -31,7 +31,7 @@ public class Character : MonoBehaviour
         transform.position = ml.bottomLeftCorner + new Vector3(ml.size / 2f, ml.size / 2f, 0);
         // Negative y scale mirrors the sprite vertically; the size follows the current cell size.
         transform.localScale = new Vector3(ml.size / 5f, -ml.size / 5f, 0);
-        transform.rotation = new Quaternion(0, 0, 0, 0);
+        transform.rotation = Quaternion.identity;
 
         vertical = new Vector3(0, ml.size, 0);
         horizontal = new Vector3(ml.size, 0, 0);
@@ -74,7 +74,7 @@ public class Character : MonoBehaviour
             orientation = direction;
         }
 
-            transform.rotation = new Quaternion(0, 0, 0, 0);
+            transform.rotation = Quaternion.identity;
             // Facing is 0..3, each step a 90-degree turn about z.
             transform.Rotate(0, 0, orientation * 90);
 

@@ -65,7 +65,8 @@ public class GameManager : MonoBehaviour
     private int lifes;
     private int jokers;
 
-    private int turns;
+    // Above 10 no turn or flip is running.
+    private int turns = 11;
 
     private int pieceOrientation;
     
@@ -387,8 +388,8 @@ public class GameManager : MonoBehaviour
             }
 
 
-            // Placement is allowed at any time, even mid-animation.
-            if (Input.GetButtonDown("PlacePiece"))
+            // Placement waits until a running turn or flip has ended.
+            if (Input.GetButtonDown("PlacePiece") && turns > 10)
             {
                 mp.offSet = -mp.offSet;
                 mp.PieceShift();
@@ -397,6 +398,7 @@ public class GameManager : MonoBehaviour
 
                 pieceInPlace = true;
                 ml.pathJoker.SetActive(false);
+                ml.showingPathJoker = false;
 
                 Destroy(ml.pieceCast);
                 ml.showingCastJoker = false;
@@ -558,6 +560,10 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void PlacePiece()
     {
+        if (turns <= 10)
+        {
+            return;
+        }
         mp.offSet = -mp.offSet;
         mp.PieceShift();
         ml.pieceCutout.SetActive(false);
@@ -565,6 +571,7 @@ public class GameManager : MonoBehaviour
 
         pieceInPlace = true;
         ml.pathJoker.SetActive(false);
+        ml.showingPathJoker = false;
 
         Destroy(ml.pieceCast);
         ml.showingCastJoker = false;

@@ -253,7 +253,7 @@ public class MazeLoader : MonoBehaviour
     {
         if (!showingCastJoker)
         {
-            pieceCast = Instantiate(mp.piecesParent, mp.pieceOriginalPos, new Quaternion(0, 0, 0, 0), mp.piecesParent.transform);
+            pieceCast = Instantiate(mp.piecesParent, mp.pieceOriginalPos, Quaternion.identity, mazeParent.transform);
             pieceCast.transform.localScale = new Vector3(1, 1, 1);
             showingCastJoker = true;
         }

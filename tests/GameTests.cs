@@ -66,6 +66,8 @@ public class GameTests
         float angle = piece.rotation.eulerAngles.z;
         Step("Left");
         Assert.True(gm.cClockwiseArrow.activeSelf);
+        Step("PlacePiece");
+        Assert.True(ml.pieceCutout.activeSelf);
         Step("wait 10");
         Assert.Equal(rot + 1, mp.rot);
         Assert.Equal(90, Turn(angle, piece.rotation.eulerAngles.z), 2);
@@ -103,6 +105,7 @@ public class GameTests
         List<int> route = Route(maze.path[2, 0], maze.path[2, 1]);
         Step(keys[route[0]]);
         AssertAt(Center(maze.path[1, 0], maze.path[1, 1]), Figure);
+        Assert.Equal(Quaternion.Euler(0, 0, route[0] * 90), gm.character.transform.rotation);
         Step("GameManager.MoveChar " + route[1]);
         AssertAt(Center(maze.path[2, 0], maze.path[2, 1]), Figure);
     }
@@ -157,6 +160,7 @@ public class GameTests
             Assert.True(WallsMatchCells());
             Walk(Route(maze.endPoint[0], maze.endPoint[1]));
             Assert.True(gm.nextLevelCanvas.activeSelf);
+            Step("PlacePiece");
             Step("wait 50");
             Assert.False(gm.nextLevelCanvas.activeSelf);
             Assert.Equal("Level " + level, gm.levelText.text);
@@ -214,9 +218,13 @@ public class GameTests
         Step("GameManager.CastJoker");
         Assert.NotNull(ml.pieceCast);
         AssertAt(mp.pieceOriginalPos, ml.pieceCast.transform.position);
-        Assert.Equal(mp.piecesParent.transform.childCount - 1, ml.pieceCast.transform.childCount);
+        Assert.Equal(mp.piecesParent.transform.childCount, ml.pieceCast.transform.childCount);
         Assert.False(gm.joker2.activeSelf);
         Assert.True(gm.joker1.activeSelf && gm.pathJokerButton.activeSelf);
+        Step("Left");
+        Step("wait 10");
+        Assert.Equal(0, Turn(0, ml.pieceCast.transform.rotation.eulerAngles.z), 2);
+        Assert.True(WallsMatchCells());
 
         Step("GameManager.PathJoker");
         Assert.False(gm.joker1.activeSelf || gm.pathJokerButton.activeSelf || gm.shiftJokerButton.activeSelf);

@@ -172,12 +172,7 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get => parent == null ? localRotation : parent.rotation * localRotation;
-            set
-            {
-                // A rotation of all zeros counts as no rotation.
-                if (value.x == 0 && value.y == 0 && value.z == 0 && value.w == 0) value = Quaternion.identity;
-                localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value;
-            }
+            set => localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value;
         }
 
         Vector3 lossyScale => parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
