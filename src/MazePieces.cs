@@ -204,7 +204,7 @@ public class MazePieces
     /// </summary>
     public void RandomFlipping()
     {
-        int rt, fy;
+        int rt;
 
 
         rt = Random.Range(0, 4);
@@ -212,8 +212,7 @@ public class MazePieces
         RotatePiece(rt*90);
         if (Random.Range(0, 2) == 1)
         {
-            fy = -1;
-            FlipPieceVertical(fy);
+            FlipPieceVertical(-1);
         }
 
 
